@@ -28,7 +28,7 @@ namespace UnityEngine {
 						t.Step();
 					else {
 						t.due += t.repeat;
-						t.owner.GetType().GetMethod(t.method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(t.owner, null);
+						Call(t.owner, t.method);
 					}
 				}
 			key = null;
@@ -46,8 +46,12 @@ namespace UnityEngine {
 			foreach (var b in objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<MonoBehaviour>()).ToList())
 				if (b.step == p && (p == 0 || b.enabled)) {
 					b.step = Math.Min(p + 1, 2);
-					b.GetType().GetMethod(phases[p], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(b, null);
+					Call(b, phases[p]);
 				}
+		}
+
+		static void Call(MonoBehaviour b, string method) {
+			b.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(b, null);
 		}
 	}
 
