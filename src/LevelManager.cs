@@ -152,6 +152,7 @@ public class LevelManager : MonoBehaviour {
 		GAV4.LogEvent(new EventHitBuilder().SetEventCategory("Button Hit").SetEventAction("Next Mission"));
 		// Level is raised before loading so the next scene's Awake reads the new value.
 		Preferences.Instance.Level=Preferences.Instance.Level+1;
+		Time.timeScale=1;
 		Application.LoadLevel("Loading");
 	}
 	
@@ -169,7 +170,9 @@ public class LevelManager : MonoBehaviour {
 		// The wait runs on scaled time, so it must start while timeScale is nonzero. It lets the
 		// dialog appear before everything freezes.
 		yield return new WaitForSeconds(t);
-		Time.timeScale = 0;
-		AudioListener.pause = true;
+		if (pauseDial.activeSelf || isGameOver || isLevelComplete) {
+			Time.timeScale = 0;
+			AudioListener.pause = true;
+		}
 	}
 }

@@ -166,7 +166,7 @@ public class GameTests {
 		Do("wait 10");
 		Assert.Equal((0f, true, "98"), (Time.timeScale, AudioListener.pause, Manager.timerText.text));
 		Assert.True(Shown("Briefing1"));
-		Do("GameController OnGameResume");
+		Do("GameController OnGameResume", "GameController OnGamePause", "GameController OnGameResume", "wait 1");
 		Assert.False(Shown("PauseDialog"));
 		Assert.Equal((1f, false), (Time.timeScale, AudioListener.pause));
 	}
@@ -186,6 +186,8 @@ public class GameTests {
 		Assert.Equal(3, Preferences.Instance.LevelUnlock);
 		Do("wait 2");
 		Assert.Equal(0, Time.timeScale);
+		Do("GameController OnNextLevel");
+		Assert.Equal(1, Time.timeScale);
 	}
 
 	[Fact]
