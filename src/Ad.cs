@@ -11,12 +11,12 @@ public class Ad : MonoBehaviour {
 
   private void Awake()
   {
-    Ad.adUnitId = this.AdMobID;
+    adUnitId = AdMobID;
   }
 
   private void Start()
   {
-    Ad.RequestInterstitial();
+    RequestInterstitial();
   }
 
   #region Interstitial Ad methods
@@ -29,9 +29,9 @@ public class Ad : MonoBehaviour {
   public static void RequestInterstitial()
   {
     print("Requesting Interestial");
-    if (Ad.interstitial==null)
+    if (interstitial==null)
     {
-      Ad.interstitial = new InterstitialAd(Ad.adUnitId);
+      interstitial = new InterstitialAd(adUnitId);
 
 #if !UNITY_EDITOR
       interstitial.LoadAd(createAdRequest());
@@ -42,12 +42,12 @@ public class Ad : MonoBehaviour {
   public static void ShowInterstitial()
   {
     print("ShowInterestial Called");
-    if (Ad.interstitial != null && Ad.interstitial.IsLoaded())
+    if (interstitial != null && interstitial.IsLoaded())
     {
-      Ad.interstitial.Show();
-      Ad.interstitial = null;
+      interstitial.Show();
+      interstitial = null;
 
-      Ad.RequestInterstitial();
+      RequestInterstitial();
     }
   }
 
