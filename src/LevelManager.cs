@@ -125,8 +125,7 @@ public class LevelManager : MonoBehaviour {
 			finalDial.SetActive(true);
 			StartCoroutine(OnLateGamePause(2));
 		} else {
-			int  temp=Preferences.Instance.LevelUnlock;
-			if(Preferences.Instance.Level == temp && Preferences.Instance.Level<6)
+			if(Preferences.Instance.Level == Preferences.Instance.LevelUnlock && Preferences.Instance.Level<6)
 				Preferences.Instance.LevelUnlock=Preferences.Instance.LevelUnlock+1;
 			levelCompleteDial.SetActive(true);
 			StartCoroutine(OnLateGamePause(2));
