@@ -9,7 +9,6 @@ public class LevelSelection : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		int scoreAmount = Preferences.Instance.Score;
 		for(int i=0; i < selectionButtons.Count; i++) {
 			// Index i is open when i < LevelUnlock. For example, LevelUnlock 3 enables indices
 			// 0-2. Locked buttons rely on a child named "Lock".

@@ -23,10 +23,6 @@ public class Preferences {
 		set { PlayerPrefs.SetInt("LevelUnlock", value); }
 	}
 
-	public int Score {
-		get { return PlayerPrefs.GetInt("Score", 0); }
-	}
-
 	public int RateUs {
 		get { return PlayerPrefs.GetInt("RateUs", 0); }
 		set { PlayerPrefs.SetInt("RateUs", value); }

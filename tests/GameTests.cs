@@ -274,7 +274,7 @@ public class GameTests {
 
 	[Fact]
 	public void ProgressStartsAtLevelOneAndLivesInPlayerPrefs() {
-		Assert.Equal((1, 1, 0), (Preferences.Instance.Level, Preferences.Instance.LevelUnlock, Preferences.Instance.Score));
+		Assert.Equal((1, 1), (Preferences.Instance.Level, Preferences.Instance.LevelUnlock));
 		Assert.True(GameObject.Find("Canvas").GetComponent<LevelSelection>().selectionButtons[0].enabled);
 		Preferences.Instance.LevelUnlock = 4;
 		Assert.Equal(4, PlayerPrefs.GetInt("LevelUnlock", 0));
